@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps one music object across scene loads; clearing GameData.musicPlaying destroys it.
+/// </summary>
+public class BackgroundMusic : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        GameData.musicPlaying = true;
+        DontDestroyOnLoad(gameObject);
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if(!GameData.musicPlaying)
+        {
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the rewards panel, then after five seconds swaps to the game-over panel and starts the
+/// score count-up.
+/// </summary>
+public class RewardsPanel : MonoBehaviour
+{
+    public Juice juice;
+
+    public GameObject gameOverPanel;
+    public GameObject rewardsPanel;
+
+    public Button reviveButton;
+    public Button coinBoostButton;
+
+    private bool timerStart;
+    private float timer;
+
+    public int timeAmount = 5;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        timer = 0;
+
+        if (GameData.isRevived == true)
+        {
+            reviveButton.interactable = false;
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if(timerStart == true)
+        {
+            timer = timer + 1f * Time.deltaTime;
+        }
+        
+        if(timer >= 5)
+        {
+            timerStart = false;
+            rewardsPanel.SetActive(false);
+            gameOverPanel.SetActive(true);
+            juice.ScoreDisplay();
+        }
+    }
+
+    public void startTimer()
+    {
+        timerStart = true;
+        rewardsPanel.SetActive(true);
+    }
+
+    public void SkipTimer()
+    {
+        // Setting timer to 5 makes the next Update close the panel, whether or not the timer was
+        // started.
+        timer = 5;
+    }
+}

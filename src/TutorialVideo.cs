@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.Video;
+
+public class TutorialVideo : MonoBehaviour
+{
+    public GameObject tutorial;
+    public GameObject video;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Hides the tutorial object when showTutorial is true. Otherwise it keeps the state set in
+        // the scene.
+        if (GameData.showTutorial == true)
+        {
+            tutorial.SetActive(false);
+        }
+        else
+        {
+            //Don't show the tutorial
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    /// <summary>
+    /// Clearing showTutorial marks the tutorial as seen for later scenes. The video is stopped as
+    /// the object is hidden.
+    /// </summary>
+    public void OnConfirmClick()
+    {
+        GameData.showTutorial = false;
+        tutorial.SetActive(false);
+        video.GetComponent<VideoPlayer>().Stop();
+    }
+}
