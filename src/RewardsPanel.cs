@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Shows the rewards panel, then after five seconds swaps to the game-over panel and starts the
@@ -41,6 +42,8 @@ public class RewardsPanel : MonoBehaviour
         
         if(timer >= 5)
         {
+            // Cleared so the panels switch and the count-up starts only once.
+            timer = 0;
             timerStart = false;
             rewardsPanel.SetActive(false);
             gameOverPanel.SetActive(true);
@@ -59,5 +62,15 @@ public class RewardsPanel : MonoBehaviour
         // Setting timer to 5 makes the next Update close the panel, whether or not the timer was
         // started.
         timer = 5;
+    }
+
+    /// <summary>
+    /// Starts the run again with the score kept by SavePrevScore; isRevived then keeps this
+    /// button off until a new run is chosen in item select.
+    /// </summary>
+    public void OnReviveClick()
+    {
+        GameData.SetRevived(true);
+        SceneManager.LoadScene("Game");
     }
 }
