@@ -43,8 +43,7 @@ namespace UnityEngine
 
         public void Stop() { playing = false; }
 
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { LastPlayed = clip; }
+        public void PlayOneShot(AudioClip clip) { LastPlayed = clip; }
     }
 }
 

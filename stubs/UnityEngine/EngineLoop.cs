@@ -442,7 +442,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return unscaledFrameDelta; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)unscaledD; } }
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame()

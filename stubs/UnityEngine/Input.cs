@@ -7,25 +7,22 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum KeyCode
     {
-        None = 0, Return = 13, Escape = 27, Space = 32
+        None = 0, Space = 32
     }
 
     /// <summary>
-    /// One finger: a press is a touch (touchCount 1, GetTouch(0)) and also mouse button 0. "Down"/"Up" flags
+    /// One finger: a press is a touch (touchCount 1, GetTouch(0)) and also mouse button 0. "Down" flags
     /// (and key presses) are seen by the next frame only.
     /// </summary>
     public static class Input
     {
-        static bool pressed, down, up;
+        static bool pressed, down;
         static Vector2 pos, lastFramePos;
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
@@ -41,7 +38,6 @@ namespace UnityEngine
 
         public static void Release()
         {
-            if (pressed) up = true;
             pressed = false;
         }
 
@@ -49,14 +45,14 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            down = up = false;
+            down = false;
             lastFramePos = pos;
             keysDown.Clear();
         }
 
         internal static void Reset()
         {
-            pressed = down = up = false;
+            pressed = down = false;
             pos = lastFramePos = Vector2.zero;
             keysDown.Clear();
         }
@@ -68,14 +64,13 @@ namespace UnityEngine
         {
             if (!pressed || index != 0) throw new System.ArgumentException("Index out of bounds.");
             TouchPhase phase = down ? TouchPhase.Began : pos != lastFramePos ? TouchPhase.Moved : TouchPhase.Stationary;
-            return new Touch { fingerId = 0, position = pos, deltaPosition = pos - lastFramePos, phase = phase, tapCount = 1 };
+            return new Touch { position = pos, phase = phase };
         }
 
         public static Vector3 mousePosition { get { return new Vector3(pos.x, pos.y, 0f); } }
 
         public static bool GetMouseButton(int button) { return button == 0 && pressed; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
     }

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class PhysicsMaterial2D : Object
     {
         public float bounciness;
-        public float friction = 0.4f;
         public PhysicsMaterial2D() { }
         public PhysicsMaterial2D(string name) { this.name = name; }
     }
@@ -26,18 +25,6 @@ namespace UnityEngine
         bool hasMove, hasTurn;
         Vector2 movePos;
         float turnTo;
-
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-
-        public float rotation
-        {
-            get { return transform.eulerAngles.z; }
-            set { transform.rotation = Quaternion.Euler(0f, 0f, value); }
-        }
 
         public Vector2 worldCenterOfMass { get { return transform.position; } }
 
@@ -188,11 +175,9 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        internal Collision2D(Collider2D other, Collider2D self) { collider = other; otherCollider = self; }
+        internal Collision2D(Collider2D other) { collider = other; }
         /// <summary>The other collider.</summary>
         public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
     }
@@ -202,8 +187,6 @@ namespace UnityEngine
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
         public float distance { get; set; }
-        public Transform transform { get { return collider is null ? null : collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider is null ? null : collider.attachedRigidbody; } }
         public static implicit operator bool(RaycastHit2D hit) { return !(hit.collider is null); }
     }
 
@@ -276,7 +259,7 @@ namespace UnityEngine
         /// <summary>Sends to the scripts on the collider's object (and on its body's object, if that is another one).</summary>
         static void Deliver(Collider2D self, Collider2D other, string message, bool trigger)
         {
-            object arg = trigger ? (object)other : new Collision2D(other, self);
+            object arg = trigger ? (object)other : new Collision2D(other);
             GameObject g = self.gameObject;
             Rigidbody2D rb = self.attachedRigidbody;
             foreach (GameObject target in rb is null || rb.gameObject == g ? new[] { g } : new[] { g, rb.gameObject })

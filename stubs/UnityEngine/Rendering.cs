@@ -135,7 +135,6 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = false; }
-        public void Clear() { particles.Clear(); }
 
         public int GetParticles(Particle[] into)
         {
@@ -295,7 +294,6 @@ namespace UnityEngine.Video
 
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }
-        public void Pause() { playing = false; }
         public void Stop() { playing = false; }
 
         internal override void EngineEnable() { if (playOnAwake) Play(); }

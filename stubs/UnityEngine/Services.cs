@@ -55,9 +55,8 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        internal ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        internal ProductDefinition(string id) { this.id = id; }
         public string id { get; }
-        public ProductType type { get; }
     }
 
     public class Product
@@ -120,7 +119,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new Product(new ProductDefinition(id, type)));
+            products.Add(new Product(new ProductDefinition(id)));
             return this;
         }
     }
@@ -157,7 +156,7 @@ namespace UnityEngine.Purchasing
                 if (product == null)
                 {
                     Debug.Log("Store: unknown product " + productId);
-                    listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable)), PurchaseFailureReason.ProductUnavailable);
+                    listener.OnPurchaseFailed(new Product(new ProductDefinition(productId)), PurchaseFailureReason.ProductUnavailable);
                 }
                 else if (StoreTestSettings.payNext)
                 {
