@@ -219,14 +219,15 @@ namespace Host
 
             GameObject shopObject = Build.Rect("Shop", canvas);
             Shop shop = Build.Add<Shop>(shopObject);
+            // The Korean objects carry their baked text; Shop only shows or hides them.
             shop.shop = Build.Ui("ShopTitle", shopObject);
-            shop.shopKO = Build.Ui("ShopTitleKO", shopObject);
+            shop.shopKO = Build.Ui("ShopTitleKO", shopObject, "가게");
             shop.lowCoins = Build.Ui("LowCoins", shopObject);
-            shop.lowCoinsKO = Build.Ui("LowCoinsKO", shopObject);
+            shop.lowCoinsKO = Build.Ui("LowCoinsKO", shopObject, "돈이 부족합니까? 제가 해결해 주지요!");
             shop.bestVal = Build.Ui("BestValue", shopObject);
-            shop.bestValKO = Build.Ui("BestValueKO", shopObject);
+            shop.bestValKO = Build.Ui("BestValueKO", shopObject, "좋은 가치!");
             shop.gems = Build.Ui("Gems", shopObject);
-            shop.gemsKO = Build.Ui("GemsKO", shopObject);
+            shop.gemsKO = Build.Ui("GemsKO", shopObject, "보석");
 
             shop.coinPurchaseButtons = new Shop.CoinPurchaseButtons();
             shop.coinPurchaseButtons.option0 = Build.Button("CoinOption0", shopObject, shop.onCoinOption0Click);
