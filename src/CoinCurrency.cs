@@ -36,6 +36,12 @@ public class CoinCurrency : MonoBehaviour
 
     void Update()
     {
+        // A wallet emptied outside (GameData.Reset) is shown at once; only a rise may lag.
+        if (displayWallet > GameData.coinWallet)
+        {
+            displayWallet = GameData.coinWallet;
+            UpdateDisplay();
+        }
         if (bulgeTimer > 0 && coinIcon)
         {
             bulgeTimer = Mathf.Max(bulgeTimer - Time.deltaTime, 0);

@@ -21,6 +21,12 @@ public class GemCurrency : MonoBehaviour
         UpdateDisplay();
     }
 
+    void Update()
+    {
+        // Follows changes made outside, such as GameData.Reset.
+        UpdateDisplay();
+    }
+
     public void AddGems(int amount)
     {
         GameData.gemWallet += amount;
