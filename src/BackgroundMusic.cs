@@ -8,6 +8,8 @@ public class BackgroundMusic : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        // A menu loaded again brings its own copy: the one already kept stays the only one.
+        if (FindObjectsOfType<BackgroundMusic>().Length > 1) { Destroy(gameObject); return; }
         GameData.musicPlaying = true;
         DontDestroyOnLoad(gameObject);
 
