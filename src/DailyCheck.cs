@@ -15,6 +15,7 @@ public class DailyCheck : MonoBehaviour
     public int hoursBetweenRewards = 24;
 
     private bool hasTime;
+    private bool failed;
     private DateTime serverTime;
     private float serverTimeReceivedAt;
 
@@ -25,10 +26,15 @@ public class DailyCheck : MonoBehaviour
 
     void Update()
     {
-        // Keeps the countdown current and turns the reward on when the wait is over.
+        // Keeps the countdown current and turns the reward on when the wait is over; after a
+        // failure it keeps saying so (a language switch writes the loading text again).
         if (hasTime)
         {
             UpdateDailyReward();
+        }
+        else if (failed)
+        {
+            mainMenu.ConnectionFailed();
         }
     }
 
@@ -48,6 +54,7 @@ public class DailyCheck : MonoBehaviour
             {
                 Debug.Log("Time server not reached: " + request.error);
                 GameManager.instance.serverConnected = false;
+                failed = true;
                 mainMenu.ConnectionFailed();
                 yield break;
             }
