@@ -51,7 +51,7 @@ namespace Host
             GameObject ready = Build.Button("DailyRewardButton", menuObject, menu.onDailyRewardClick, null, false).gameObject;
             menu.dailyRewardAct = ready;
             menu.dailyRewardText = Build.Ui("DailyRewardText", ready);
-            menu.dailyRewardTextKorean = Build.Ui("DailyRewardTextKorean", ready);
+            menu.dailyRewardTextKorean = Build.Ui("DailyRewardTextKorean", ready, "매일 상");
 
             DailyCheck dailyCheck = Build.Add<DailyCheck>(Build.Obj("DailyCheck"));
             dailyCheck.timeServerUrl = Config.TimeServerUrl;
