@@ -144,6 +144,9 @@ public class GameManager : MonoBehaviour
                 PlayerPrefs.SetInt("Time", 0);
             }
 
+            // The saved runs are read first, so the average is not taken over the scene's zeros.
+            for (int i = 0; i < previousRunScores.Count; i++)
+                previousRunScores[i] = PlayerPrefs.GetInt("prevScore" + i);
             UpdateAvg();
         }
 
