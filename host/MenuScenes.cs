@@ -191,14 +191,16 @@ namespace Host
             Button picnic = Build.Button("PicnicButton", selectObject, select.OnLevel1Click);
             select.levelButtons.Level0 = kitchen;
             select.levelButtons.Level1 = picnic;
+            // The Korean texts are baked in the scene file (LevelSelect never writes them).
             select.kitchen = Build.Ui("Kitchen", kitchen.gameObject);
-            select.kitchenKorean = Build.Ui("KitchenKorean", kitchen.gameObject);
+            select.kitchenKorean = Build.Ui("KitchenKorean", kitchen.gameObject, "부억");
             select.picnic = Build.Ui("Picnic", picnic.gameObject);
-            select.picnicKorean = Build.Ui("PicnicKorean", picnic.gameObject);
+            select.picnicKorean = Build.Ui("PicnicKorean", picnic.gameObject, "피크닉");
             select.comingSoon = Build.Ui("ComingSoon", selectObject);
-            select.comingSoonKorean = Build.Ui("ComingSoonKorean", selectObject);
+            select.comingSoonKorean = Build.Ui("ComingSoonKorean", selectObject, "곧 나옵니다");
             select.popUpStars = c.starPopUpText;
             select.popUpStarsKorean = c.starPopUpTextKorean;
+            c.starPopUpTextKorean.GetComponent<TMPro.TextMeshProUGUI>().text = "별이 모자라요!";
 
             // Level 1's lock: LevelDisplay shows one of the three; the star cost sits on the buyable one.
             display.level1LockDis = new LevelDisplay.Level1LockDis();
