@@ -258,7 +258,7 @@ public class UnlockEffect : MonoBehaviour
         shakeTimer += Time.deltaTime;
 
         //Shake the item for certain time
-        float t = Mathf.Max(shakeTimer - timeBeforeShake - ((shakeType == 0)? 0 : 2), 0);
+        float t = Mathf.Max(shakeTimer - timeBeforeShake - ((shakeType == 0)? 0 : shakeDuration), 0);
         if (shakeType == 0)
         {
             // The wobble fades linearly from 15 degrees to 0 over 0.8 seconds once shaking starts.

@@ -167,9 +167,9 @@ namespace Game.Tests
                 Assert.InRange(shown.localScale.x, 0.9f, 1.1f);   // grown
                 game.Run("wait 0.6");
                 Assert.InRange(Angle(shown), 0.5f, 15f);          // shaking at 1.2 s
-                game.Run("wait 2.1");
-                Assert.InRange(Angle(shown), -180f, -30f);        // spinning at 3.3 s
-                game.Run("wait 0.6");
+                game.Run("wait 0.9");
+                Assert.InRange(Angle(shown), -180f, -30f);        // spinning at 2.1 s
+                game.Run("wait 1.8");
                 Assert.False(On("UnlockedItem") || On("UnlockBackground"));
             }
         }
