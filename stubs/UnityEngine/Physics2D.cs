@@ -46,10 +46,16 @@ namespace UnityEngine
             velocity += force / mass * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime);
         }
 
-        /// <summary>Plain: angularVelocity (degrees/s) changes by torque / mass (times the step for a force).</summary>
+        /// <summary>As the engine: angularVelocity (degrees/s) changes by torque / inertia in radians (times the step for a force).</summary>
         public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
         {
-            angularVelocity += torque / mass * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime);
+            angularVelocity += torque / inertia * Mathf.Rad2Deg * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime);
+        }
+
+        /// <summary>A disc's m r^2 / 2, r from the body's circle collider (1 without one).</summary>
+        public float inertia
+        {
+            get { CircleCollider2D c = GetComponent<CircleCollider2D>(); float r = c is null ? 1f : c.radius; return mass * r * r / 2f; }
         }
 
         public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode = ForceMode2D.Force)
