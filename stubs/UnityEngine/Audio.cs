@@ -29,6 +29,9 @@ namespace UnityEngine
         /// <summary>Stand-in extra: the last clip played or played as a one-shot.</summary>
         public AudioClip LastPlayed { get; private set; }
 
+        /// <summary>Stand-in extra: every clip played or played as a one-shot, in order.</summary>
+        public readonly List<AudioClip> Played = new List<AudioClip>();
+
         public bool isPlaying
         {
             get { return playing && (loop || clip is null || Time.unscaledD - startedAt < clip.length); }
@@ -39,12 +42,13 @@ namespace UnityEngine
             playing = true;
             startedAt = Time.unscaledD;
             LastPlayed = clip;
+            Played.Add(clip);
         }
 
         public void Stop() { playing = false; }
 
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { LastPlayed = clip; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { LastPlayed = clip; Played.Add(clip); }
     }
 }
 
