@@ -70,7 +70,8 @@ namespace Host
             tutorial.instructionText = instruction.GetComponent<TMPro.TextMeshProUGUI>();
             TutorialText tutorialText = Build.Add<TutorialText>(Build.Obj("TutorialText"));
             tutorialText.tutorial = instruction;
-            tutorialText.tutorialKorean = Build.Ui("InstructionsKorean", canvas);
+            // The Korean text is baked in (TutorialText only switches to it).
+            tutorialText.tutorialKorean = Build.Ui("InstructionsKorean", canvas, "튀어 오르도록 누른 상태애서 움직이세요");
 
             Pickups();
             BumperPair();
