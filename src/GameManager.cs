@@ -144,6 +144,8 @@ public class GameManager : MonoBehaviour
                 PlayerPrefs.SetInt("Time", 0);
             }
 
+            for (int i = 0; i < previousRunScores.Count; i++)
+                previousRunScores[i] = PlayerPrefs.GetInt("prevScore" + i);
             UpdateAvg();
         }
 
