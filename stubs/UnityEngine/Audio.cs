@@ -29,6 +29,9 @@ namespace UnityEngine
         /// <summary>Stand-in extra: the last clip played or played as a one-shot.</summary>
         public AudioClip LastPlayed { get; private set; }
 
+        /// <summary>Stand-in extra: every clip played or played as a one-shot, in order.</summary>
+        public readonly List<AudioClip> Played = new List<AudioClip>();
+
         public bool isPlaying
         {
             get { return playing && (loop || clip is null || Time.unscaledD - startedAt < clip.length); }
@@ -39,11 +42,12 @@ namespace UnityEngine
             playing = true;
             startedAt = Time.unscaledD;
             LastPlayed = clip;
+            Played.Add(clip);
         }
 
         public void Stop() { playing = false; }
 
-        public void PlayOneShot(AudioClip clip) { LastPlayed = clip; }
+        public void PlayOneShot(AudioClip clip) { LastPlayed = clip; Played.Add(clip); }
     }
 }
 
