@@ -200,7 +200,6 @@ namespace Host
             select.comingSoonKorean = Build.Ui("ComingSoonKorean", selectObject, "곧 나옵니다");
             select.popUpStars = c.starPopUpText;
             select.popUpStarsKorean = c.starPopUpTextKorean;
-            c.starPopUpTextKorean.GetComponent<TMPro.TextMeshProUGUI>().text = "별이 모자라요!";
 
             // Level 1's lock: LevelDisplay shows one of the three; the star cost sits on the buyable one.
             display.level1LockDis = new LevelDisplay.Level1LockDis();

@@ -95,20 +95,20 @@ namespace Host
 
             GameObject popUpsObject = Build.Rect("PopUps", c.canvas);
             PopUps popUps = Build.Add<PopUps>(popUpsObject);
-            popUps.CoinPopUp = PopUp(popUps, "CoinPopUp", "You don't have enough coins!", true, out c.coinPopUpText, out c.coinPopUpTextKorean);
-            popUps.StarPopUp = PopUp(popUps, "StarPopUp", "You don't have enough stars!", false, out c.starPopUpText, out c.starPopUpTextKorean);
+            popUps.CoinPopUp = PopUp(popUps, "CoinPopUp", "You don't have enough coins!", "돈이 모자라요!", true, out c.coinPopUpText, out c.coinPopUpTextKorean);
+            popUps.StarPopUp = PopUp(popUps, "StarPopUp", "You don't have enough stars!", "별이 모자라요!", false, out c.starPopUpText, out c.starPopUpTextKorean);
             GameObject unused;
-            popUps.GemPopUp = PopUp(popUps, "GemPopUp", "You don't have enough gems!", true, out unused, out unused);
+            popUps.GemPopUp = PopUp(popUps, "GemPopUp", "You don't have enough gems!", null, true, out unused, out unused);
             c.popUps = popUps;
             return c;
         }
 
-        /// <summary>A hidden pop-up panel: its message (and the Korean one), OK, and a way to the shop.</summary>
-        private static GameObject PopUp(PopUps popUps, string name, string message, bool toShop, out GameObject text, out GameObject textKorean)
+        /// <summary>A hidden pop-up panel: its message (and the Korean one the scripts only show), OK, and a way to the shop.</summary>
+        private static GameObject PopUp(PopUps popUps, string name, string message, string korean, bool toShop, out GameObject text, out GameObject textKorean)
         {
             GameObject panel = Build.Panel(name, popUps.gameObject, false);
             text = Build.Ui(name + "Text", panel, message);
-            textKorean = Build.Ui(name + "TextKorean", panel, null, false);
+            textKorean = Build.Ui(name + "TextKorean", panel, korean, false);
             Build.Button(name + "OK", panel, popUps.OnTickClick, "OK");
             if (toShop)
                 Build.Button(name + "Shop", panel, popUps.OnContShopClick, "Shop");

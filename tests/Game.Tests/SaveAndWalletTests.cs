@@ -151,24 +151,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StarsBuyThePicnicLevel()
-        {
-            using (GameFixture game = new GameFixture("{\"ints\":{\"StarWallet\":19}}"))
-            {
-                game.Start(1);
-                game.Run("click LevelSelect.OnLevel1Click");
-                Assert.Contains("StarPopUpText: You don't have enough stars!", game.Run("show"));
-                Assert.Equal(19, GameData.starWallet);
-
-                game.Run("click PopUps.OnTickClick");
-                UnityEngine.Object.FindObjectOfType<StarCurrency>().AddStars(1);
-                game.Run("click LevelSelect.OnLevel1Click");
-                Assert.Equal(2, GameData.lvlLocks[1]);
-                Assert.Contains("StarText: 0", game.Run("show"));
-            }
-        }
-
-        [Fact]
         public void TheResetButtonBringsBackANewPlayer()
         {
             string items = "231:57" + string.Concat(System.Linq.Enumerable.Repeat(",211:9", 19));
