@@ -9,7 +9,11 @@ public class BackgroundMusic : MonoBehaviour
     void Start()
     {
         // A menu loaded again brings its own copy: the one already kept stays the only one.
-        if (FindObjectsOfType<BackgroundMusic>().Length > 1) { Destroy(gameObject); return; }
+        if (FindObjectsOfType<BackgroundMusic>().Length > 1)
+        {
+            Destroy(gameObject);
+            return;
+        }
         GameData.musicPlaying = true;
         DontDestroyOnLoad(gameObject);
 
