@@ -16,11 +16,6 @@ public class GemCurrency : MonoBehaviour
         instance = this;
     }
 
-    void Start()
-    {
-        UpdateDisplay();
-    }
-
     void Update()
     {
         // Follows changes made outside, such as GameData.Reset.

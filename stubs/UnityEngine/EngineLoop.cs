@@ -22,8 +22,6 @@ namespace UnityEngine
         /// <summary>Registers a scene builder; build order = order of calls.</summary>
         public static void AddScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 
-        public static void ClearScenes() { scenes.Clear(); }
-
         /// <summary>Loads that scene now (runs its builder, then Awake/OnEnable).</summary>
         public static void Start(int buildIndex = 0) { LoadNow(buildIndex); }
 

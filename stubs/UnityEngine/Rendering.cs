@@ -175,7 +175,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         internal static Camera defaultCamera;
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         public float aspect { get { return Screen.width / (float)Screen.height; } }
@@ -214,13 +213,6 @@ namespace UnityEngine
         {
             return ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(((w.x - c.x) / (2f * orthographicSize * aspect) + 0.5f) * Screen.width,
-                               ((w.y - c.y) / (2f * orthographicSize) + 0.5f) * Screen.height, w.z - c.z);
-        }
     }
 }
 
@@ -234,8 +226,6 @@ namespace UnityEngine.Events
         List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
 
         /// <summary>Stand-in extra: the listeners, in the order added.</summary>
         public UnityAction[] GetListeners() { return listeners.ToArray(); }

@@ -44,7 +44,6 @@ namespace Spine
         public Animation Animation { get; internal set; }
         public bool Loop { get; set; }
         public float TrackTime { get; set; }
-        public float AnimationEnd { get { return Duration; } }
     }
 
     public class AnimationState
@@ -73,14 +72,12 @@ namespace Spine
 
         public void ClearTrack(int trackIndex) { tracks.Remove(trackIndex); }
 
-        public void ClearTracks() { tracks.Clear(); }
-
         public void Update(float delta)
         {
             foreach (TrackEntry entry in new List<TrackEntry>(tracks.Values))
             {
                 entry.TrackTime += delta;
-                if (!entry.Loop && !entry.ended && entry.TrackTime >= entry.AnimationEnd)
+                if (!entry.Loop && !entry.ended && entry.TrackTime >= TrackEntry.Duration)
                 {
                     entry.ended = true;
                     End?.Invoke(entry);
