@@ -150,7 +150,7 @@ public class GameManager : MonoBehaviour
             UpdateAvg();
         }
 
-        if (currentScene.name == "ItemSelect")
+        if (currentScene.name == "ItemSelect_0" || currentScene.name == "ItemSelect_1")
         {
             currentBG = Instantiate(bgs[PlayerPrefs.GetInt("SelectedBG")]);
         }

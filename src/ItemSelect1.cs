@@ -254,6 +254,15 @@ public class ItemSelect1 : MonoBehaviour
                 analytics.ItemsPurchased("Picnic", confirmItemNum);
 
                 string sceneName = SceneController.GetSceneName();
+                // The n/10 count of this scene follows the purchase at once, as in UnlockItemLocks.
+                if (sceneName == "ItemSelect_0")
+                {
+                    itemLocks.itemTextDis0.UnlockAmountUpdate();
+                }
+                if (sceneName == "ItemSelect_1")
+                {
+                    itemLocks.itemTextDis1.UnlockAmountUpdate();
+                }
                 // Some positions in each scene are given no skeleton asset, so the effect gets
                 // only the skin name. Index 9 is excluded in one scene and 6 in the other, so
                 // these lists depend on the scene.

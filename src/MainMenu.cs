@@ -169,9 +169,10 @@ public class MainMenu : MonoBehaviour
 
     public void UpdateDailyGameCountdown(int hours, int minutes)
     {
-        // Writes only the non-Korean text object. For Korean the visible countdown object is not
-        // updated by this method. With 3 and 5 this gives "3h 5m", with no zero padding.
-        countdownText.text = hours + "h " + minutes + "m";
+        // Writes the countdown object UpdateText shows for the language (Korean has its own).
+        // With 3 and 5 this gives "3h 5m", with no zero padding.
+        TextMeshProUGUI shownCountdownText = GameData.langNum != 4 ? countdownText : countdownKoreanText;
+        shownCountdownText.text = hours + "h " + minutes + "m";
     }
 
     public void UpdateText()

@@ -116,6 +116,11 @@ namespace Game.Tests
 
                 game.Run("click DailyReward.onRewardsBackClick");
                 Assert.False(reward.dailyChests.activeSelf);
+
+                game.Run("click MainMenu.onSettingsClick");
+                game.Run("click Settings.onKoreanClick");
+                game.Run("wait 0.1");
+                Assert.Contains("CountdownKorean: 23h 59m", game.Run("show"));
             });
         }
 

@@ -57,6 +57,7 @@ namespace Game.Tests
 
                 game.Run("click LevelSelect.OnLevel1Click");
                 Assert.Equal("ItemSelect_1", Scene());
+                Assert.Equal("PicnicBackground(Clone)", GameManager.instance.currentBG.name);
                 game.Run("click SceneController.OnBackClick");
                 game.Run("click LevelSelect.OnLevel0Click");
                 Assert.Equal("ItemSelect_0", Scene());
@@ -156,6 +157,7 @@ namespace Game.Tests
                 game.Run("click ItemSelect1.ConfirmPurchase");
                 Assert.False(On("ConfirmPopUp"));
                 Assert.Equal("50", Text("CoinText"));
+                Assert.Equal("2/10", Text("unlockAmount"));
                 Assert.StartsWith("200:0,200:0,100:0,000:0", Saved("ItemData"));
                 Assert.Equal("Blendo", Text("itemTitle"));
                 Assert.True(On("SkinsButton"));
