@@ -49,7 +49,7 @@ namespace Host
             Build.Add<BounceDetect>(ball);
             fingerMovement.fingerObject = ball;
 
-            // The video tutorial panel starts hidden, so the drop can arm.
+            // The video tutorial panel starts hidden; TutorialVideo shows it until the tutorial is seen.
             GameObject videoPanel = Build.Panel("TutorialVideoPanel", canvas, false);
             GameObject video = Build.Rect("TutorialVideo", videoPanel);
             Build.Add<UnityEngine.Video.VideoPlayer>(video);

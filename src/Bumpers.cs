@@ -28,8 +28,8 @@ public class Bumpers : MonoBehaviour
     
     private void Update()
     {
-        // Uses equality, so the bumpers retract when the count reaches bounceLimit exactly.
-        if (bounceCount == bounceLimit)
+        // Retracts once the count reaches bounceLimit, also when it passed the limit in one frame.
+        if (bounceCount >= bounceLimit)
         {
             bumpersActive = false;
         }

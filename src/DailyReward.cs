@@ -129,11 +129,11 @@ public class DailyReward : MonoBehaviour
 
         //Picks a reward
         var num = Random.value;
-        if (num > 0.4)
+        if (num > gemPercent + largeCoinPercent)
         {
             rewardTypeNum = 0;
         }
-        else if(num > 0.2)
+        else if(num > gemPercent)
         {
             rewardTypeNum = 1;
         }

@@ -127,7 +127,7 @@ public class ItemController : MonoBehaviour
                 Debug.LogWarning("No Animation called Large Bounce");
             }
         }
-        else if (skelAnim.AnimationName != "Idle") 
+        else if (rb2d.velocity.y >= -3.5 && skelAnim.AnimationName != "Idle") 
         {
             skelAnim.state.SetAnimation(0, "Idle", true);
         }

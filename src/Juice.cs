@@ -20,6 +20,7 @@ public class Juice : MonoBehaviour
 
     public GameObject praiseMessageKorean;
     private TextMeshProUGUI praiseMessageTextKorean;
+    private GameObject shownPraiseMessage;  //The praise text object for the language, set by MovePraise
 
     public float lerpSpeed;     //How fast the coin rises
     public float floatHeightAmount; //How high the coin rises
@@ -178,8 +179,9 @@ public class Juice : MonoBehaviour
     {
         startPos = item.transform.position;     //Starting point is always based on current item
 
-        praiseMessage.transform.position = startPos;    //Praise message will spawn at the items starting position
-        praiseMessage.SetActive(true);
+        shownPraiseMessage = GameData.langNum == 4 ? praiseMessageKorean : praiseMessage;
+        shownPraiseMessage.transform.position = startPos;    //Praise message will spawn at the items starting position
+        shownPraiseMessage.SetActive(true);
 
         lerpPraise = true;
     }
@@ -187,15 +189,15 @@ public class Juice : MonoBehaviour
     void LerpPraise()
     {
         float endValue = (startPos.y + floatHeightAmount);
-        float newY = Mathf.Lerp(praiseMessage.transform.position.y, endValue, Time.deltaTime * lerpSpeed); //Move towards new Y and deactivate when in bounds
+        float newY = Mathf.Lerp(shownPraiseMessage.transform.position.y, endValue, Time.deltaTime * lerpSpeed); //Move towards new Y and deactivate when in bounds
 
-        Vector2 newPos = new Vector2(praiseMessage.transform.position.x, newY);
-        praiseMessage.transform.position = newPos;
+        Vector2 newPos = new Vector2(shownPraiseMessage.transform.position.x, newY);
+        shownPraiseMessage.transform.position = newPos;
 
-        if (praiseMessage.transform.position.y >= endValue - 0.25)
+        if (shownPraiseMessage.transform.position.y >= endValue - 0.25)
         {
             lerpPraise = false;
-            praiseMessage.SetActive(false);
+            shownPraiseMessage.SetActive(false);
         }
     }
 

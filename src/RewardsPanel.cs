@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Shows the rewards panel, then after five seconds swaps to the game-over panel and starts the
-/// score count-up.
+/// Shows the rewards panel, then after timeAmount seconds swaps to the game-over panel and starts
+/// the score count-up.
 /// </summary>
 public class RewardsPanel : MonoBehaviour
 {
@@ -40,7 +40,7 @@ public class RewardsPanel : MonoBehaviour
             timer = timer + 1f * Time.deltaTime;
         }
         
-        if(timer >= 5)
+        if(timer >= timeAmount)
         {
             // Cleared so the panels switch and the count-up starts only once.
             timer = 0;
@@ -59,9 +59,9 @@ public class RewardsPanel : MonoBehaviour
 
     public void SkipTimer()
     {
-        // Setting timer to 5 makes the next Update close the panel, whether or not the timer was
-        // started.
-        timer = 5;
+        // Setting timer to timeAmount makes the next Update close the panel, whether or not the
+        // timer was started.
+        timer = timeAmount;
     }
 
     /// <summary>

@@ -325,8 +325,9 @@ public class Settings : MonoBehaviour
 			lang.SetActive(true);
 			version.SetActive(true);
 			restore.SetActive(true);
+			musicStatus.SetActive(true);
+			soundStatus.SetActive(true);
 
-			// Korean status labels are switched off here but not switched on in the Korean branch.
 			settingsKorean.SetActive(false);
 			soundKorean.SetActive(false);
 			musicKorean.SetActive(false);
@@ -365,11 +366,15 @@ public class Settings : MonoBehaviour
 			lang.SetActive(false);
 			version.SetActive(false);
 			restore.SetActive(false);
+			musicStatus.SetActive(false);
+			soundStatus.SetActive(false);
 
 			settingsKorean.SetActive(true);
 			soundKorean.SetActive(true);
 			musicKorean.SetActive(true);
 			langKorean.SetActive(true);
+			musicStatusKorean.SetActive(true);
+			soundStatusKorean.SetActive(true);
 			versionKorean.SetActive(true);
 			restoreKorean.SetActive(true);
 

@@ -91,9 +91,9 @@ public class TouchDetect : MonoBehaviour
 
         if(startGame == true)
         {
-            // A touch count higher than last frame's means a new finger went down. Mouse input
-            // also needs an item present.
-            if (Input.touchCount > prevTouchCount || (Input.GetMouseButtonDown(0) && item)) 
+            // A touch count higher than last frame's means a new finger went down. Touch and mouse
+            // input both need an item present.
+            if ((Input.touchCount > prevTouchCount || Input.GetMouseButtonDown(0)) && item) 
             {
                 gameStarted = true;     //This changes the finger timeout to true so that it won't appear anymore, until a player resets
                 if (rope.activeSelf == true)

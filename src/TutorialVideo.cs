@@ -9,15 +9,15 @@ public class TutorialVideo : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Hides the tutorial object when showTutorial is true. Otherwise it keeps the state set in
-        // the scene.
+        // Shows the tutorial object while showTutorial is true and hides it once it has been seen.
         if (GameData.showTutorial == true)
         {
-            tutorial.SetActive(false);
+            tutorial.SetActive(true);
         }
         else
         {
             //Don't show the tutorial
+            tutorial.SetActive(false);
         }
     }
 

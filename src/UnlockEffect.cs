@@ -165,6 +165,11 @@ public class UnlockEffect : MonoBehaviour
         else
         {
             skelGraph.enabled = true;
+            // The data asset is swapped and the graphic rebuilt before the animation is set, so
+            // the rebuild keeps it; the skin is applied after the animation.
+            skelGraph.skeletonDataAsset = dataAsset;
+            skelGraph.Clear();
+            skelGraph.Initialize(true);
             // If the "Unlock" animation cannot be set, the catch falls back to "Idle".
             try
             {
@@ -175,11 +180,6 @@ public class UnlockEffect : MonoBehaviour
                 skelGraph.AnimationState.SetAnimation(0, "Idle", true);
             }
             
-            // The data asset is swapped and the graphic rebuilt after the animation is set, and
-            // the skin is applied only after Initialize.
-            skelGraph.skeletonDataAsset = dataAsset;
-            skelGraph.Clear();
-            skelGraph.Initialize(true);
             skelGraph.Skeleton.SetSkin(skinName);
         }
     }

@@ -125,8 +125,8 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(0, 97, 0, 5, 14)]   // draw 0.401: small coins
-        [InlineData(2, 30, 1, 25, 99)]  // draw 0.399: large coins
+        [InlineData(2, 0, 0, 5, 14)]    // draw 0.726: small coins
+        [InlineData(0, 97, 1, 25, 99)]  // draw 0.401: large coins (40/40/20 by default)
         [InlineData(1, 43, 2, 1, 3)]    // draw 0.191: gems
         public void ChestRewardFollowsTheDrawAndShowsOverItsChest(int chest, int seed, int kind, int min, int max)
         {

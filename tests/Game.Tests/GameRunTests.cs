@@ -25,6 +25,8 @@ namespace Game.Tests
             game.Run("click LevelSelect.OnLevel" + level + "Click");
             GameData.showTutorial = tutorial;
             game.Run("click ItemSelect1.OnItemClick " + item);
+            if (tutorial)
+                Assert.StartsWith("clicked", game.Run("click TutorialVideo.OnConfirmClick"));
         }
 
         /// <summary>The Game scene at once, tutorial seen; seeded so pickups land alike.</summary>
@@ -147,9 +149,8 @@ namespace Game.Tests
         {
             using (var game = new GameFixture())
             {
-                Direct(game, 0);
-                Find("TutorialVideoPanel").SetActive(true);
-                GameData.showTutorial = true;
+                game.Start(5);   // the tutorial not seen yet
+                Assert.True(Find("TutorialVideoPanel").activeSelf);
                 game.Run("click TutorialVideo.OnConfirmClick");
                 Assert.False(Find("TutorialVideoPanel").activeSelf);
                 Assert.False(GameData.showTutorial);
@@ -185,7 +186,13 @@ namespace Game.Tests
                 Direct(game, 0);
                 GameObject first = Item;
                 Press(game, -2f, -2.4f);
-                game.Run("wait 1.2");
+                game.Run("wait 0.6");
+                SkeletonAnimation face = first.GetComponent<SkeletonAnimation>();
+                Assert.True(Body(first).velocity.y < -3.5f);
+                Assert.Equal("Large Bounce", face.AnimationName);
+                game.Run("wait 0.01");
+                Assert.Equal("Large Bounce", face.AnimationName);   // kept while it falls fast
+                game.Run("wait 0.59");
                 Assert.NotSame(first, Item);
                 Assert.Equal(2f, Item.transform.position.y, 1);
                 Assert.False(Body(Item).simulated);
@@ -306,6 +313,24 @@ namespace Game.Tests
                     Assert.Equal(extra, piece == null);   // a lost extra piece is removed
                 }
                 Assert.True(Ended);
+            }
+        }
+
+        [Fact]
+        public void KoreanPraiseRisesFromTheItemAndHides()
+        {
+            using (var game = new GameFixture("{\"ints\":{\"LangNum\":4}}"))
+            {
+                Direct(game, 0);
+                UnityEngine.Object.FindObjectOfType<Juice>().setPraiseMessage("great");
+                GameObject korean = Find("PraiseKorean");
+                Assert.True(korean.activeSelf);
+                Assert.False(Find("Praise").activeSelf);
+                Assert.Equal(Item.transform.position.y, korean.transform.position.y, 3);
+                game.Run("wait 0.2");
+                Assert.True(korean.transform.position.y > Item.transform.position.y + 0.3f);
+                game.Run("wait 1");
+                Assert.False(korean.activeSelf || Find("Praise").activeSelf);
             }
         }
 

@@ -164,6 +164,7 @@ namespace Game.Tests
 
                 Transform shown = Obj("UnlockedItem").transform;
                 Assert.True(On("UnlockedItem") && On("UnlockBackground"));
+                Assert.Equal("Unlock", shown.GetComponent<Spine.Unity.SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name);
                 Assert.True(shown.localScale.x < 0.5f);
                 game.Run("wait 0.6");
                 Assert.InRange(shown.localScale.x, 0.9f, 1.1f);   // grown
