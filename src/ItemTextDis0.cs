@@ -162,9 +162,7 @@ public class ItemTextDis0 : MonoBehaviour
                     if (lockValue == 2)
                     {
                         itemTitleText.text = languages.itemSelect1TitleTexts.kettle[langNum];
-                        // The subtitle arrays for this item and the next two use the short names
-                        // k, f and t, unlike the title arrays.
-                        itemSubtitleText.text = languages.itemSelect1LinesTexts.k[langNum];
+                        itemSubtitleText.text = languages.itemSelect1LinesTexts.kettle[langNum];
                         starAmountText.text = GameData.items[5].stars.ToString();
                     }
                     else
@@ -179,7 +177,7 @@ public class ItemTextDis0 : MonoBehaviour
                     if (lockValue == 2)
                     {
                         itemTitleText.text = languages.itemSelect1TitleTexts.frypan[langNum];
-                        itemSubtitleText.text = languages.itemSelect1LinesTexts.f[langNum];
+                        itemSubtitleText.text = languages.itemSelect1LinesTexts.frypan[langNum];
                         starAmountText.text = GameData.items[6].stars.ToString();
                     }
                     else
@@ -194,7 +192,7 @@ public class ItemTextDis0 : MonoBehaviour
                     if (lockValue == 2)
                     {
                         itemTitleText.text = languages.itemSelect1TitleTexts.teacup[langNum];
-                        itemSubtitleText.text = languages.itemSelect1LinesTexts.t[langNum];
+                        itemSubtitleText.text = languages.itemSelect1LinesTexts.teacup[langNum];
                         starAmountText.text = GameData.items[7].stars.ToString();
                     }
                     else
@@ -322,7 +320,7 @@ public class ItemTextDis0 : MonoBehaviour
                     if (lockValue == 2)
                     {
                         itemTitleTextKorean.text = languages.itemSelect1TitleTexts.kettle[langNum];
-                        itemSubtitleTextKorean.text = languages.itemSelect1LinesTexts.k[langNum];
+                        itemSubtitleTextKorean.text = languages.itemSelect1LinesTexts.kettle[langNum];
                         starAmountText.text = GameData.items[5].stars.ToString();
                     }
                     else
@@ -337,7 +335,7 @@ public class ItemTextDis0 : MonoBehaviour
                     if (lockValue == 2)
                     {
                         itemTitleTextKorean.text = languages.itemSelect1TitleTexts.frypan[langNum];
-                        itemSubtitleTextKorean.text = languages.itemSelect1LinesTexts.f[langNum];
+                        itemSubtitleTextKorean.text = languages.itemSelect1LinesTexts.frypan[langNum];
                         starAmountText.text = GameData.items[6].stars.ToString();
                     }
                     else
@@ -352,7 +350,7 @@ public class ItemTextDis0 : MonoBehaviour
                     if (lockValue == 2)
                     {
                         itemTitleTextKorean.text = languages.itemSelect1TitleTexts.teacup[langNum];
-                        itemSubtitleTextKorean.text = languages.itemSelect1LinesTexts.t[langNum];
+                        itemSubtitleTextKorean.text = languages.itemSelect1LinesTexts.teacup[langNum];
                         starAmountText.text = GameData.items[7].stars.ToString();
                     }
                     else

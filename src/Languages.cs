@@ -194,14 +194,9 @@ public class Languages : MonoBehaviour
         [System.NonSerialized] public string[] fridge = { "Just trying to keep his cool", "Toujours froid", "Koel en cool", "Sehr cool", "캡으로 쿨한", "", "" }; //Just trying to keep his cool
         [System.NonSerialized] public string[] steamer = { "Innocent on the outside, steamy on the inside", "Peut avoir des vapeurs parfois", "Krijgt af en toe wat vapeurs", "Der Dampf kann dir schaden", "겉은 얌잔한데 속은 엄청 뜨거워", "", "" }; //Innocent on the outside, steamy on the inside
         [System.NonSerialized] public string[] spatula = { "Be careful what you say, he might flip out", "Le meilleur ami du chef", "Kan ieder moment flippen", "<3>", "말조심해,걔 완전히 뒤집어질거야", "", "" }; //Be careful what you say, he might flip out
-        /// <summary>
-        /// The fields k, f and t stand where the title group has kettle, frypan and teacup, going
-        /// by the comments after each line. Code that looks a line up by name has to use these
-        /// short names.
-        /// </summary>
-        [System.NonSerialized] public string[] k = { "Everyone needs to blow off some steam occasionally", "Quand l'eau bout...", "Licht ontvlambaar", "Wann das Wasser kocht...", "끓이기 전문가", "", "" }; //Everyone needs to blow off some steam occasionally
-        [System.NonSerialized] public string[] f = { "Kitchen utensil or weapon?", "Quand ça semble noir, c'est trop tard", "Kan ook dienen bij een inbraak...", "Wann das ist schwarz, es ist zu spät", "총알도 막는...", "", "" }; //Kitchen utensil or weapon?
-        [System.NonSerialized] public string[] t = { "Don't underestimate the little guy", "Petite mais pas facile", "Klein, maar niet te onderschatten", "Klein aber nicht einfach", "작은 거인", "", "" }; //Don't underestimate the little guy
+        [System.NonSerialized] public string[] kettle = { "Everyone needs to blow off some steam occasionally", "Quand l'eau bout...", "Licht ontvlambaar", "Wann das Wasser kocht...", "끓이기 전문가", "", "" }; //Everyone needs to blow off some steam occasionally
+        [System.NonSerialized] public string[] frypan = { "Kitchen utensil or weapon?", "Quand ça semble noir, c'est trop tard", "Kan ook dienen bij een inbraak...", "Wann das ist schwarz, es ist zu spät", "총알도 막는...", "", "" }; //Kitchen utensil or weapon?
+        [System.NonSerialized] public string[] teacup = { "Don't underestimate the little guy", "Petite mais pas facile", "Klein, maar niet te onderschatten", "Klein aber nicht einfach", "작은 거인", "", "" }; //Don't underestimate the little guy
         [System.NonSerialized] public string[] saltandpepper = { "A dynamic duo", "Toujours ensemble", "Een olijk duo", "Ein dynamisches Duo", "다이나믹 듀오", "", "" }; //A dynamic duo
         [System.NonSerialized] public string[] plates = { "Break one and the others will follow", "Si tu casse une, les autres suivrent aussi", "Als je er één breekt, zal de rest snel volgen", "Wann einz brecht, brechen Sie all", "한개 깨지면, 모두 다 깨져", "", "" }; //Break one and the others will follow
         /// <summary>
