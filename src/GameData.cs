@@ -108,9 +108,8 @@ public static class GameData
                         // A missing ':' or nothing after it gives highscore 0.
                         int highscore = k + 1 < itemData[i].Length ? int.Parse(itemData[i].Substring(k + 1)) : 0;
                         // Throwing here sends out-of-range values to the same fallback as parse
-                        // errors, so the whole item resets. The stars limit of 3 matches
-                        // MAX_STARS.
-                        if (lockValue < 0 || lockValue > 2 || stars < 0 || stars > 3 || highscore < 0)
+                        // errors, so the whole item resets.
+                        if (lockValue < 0 || lockValue > 2 || stars < 0 || stars > MAX_STARS || highscore < 0)
                             throw new System.Exception("Bad item data");
 
                         items[i] = new ItemData(lockValue, skinIndex, stars, highscore);
@@ -239,7 +238,7 @@ public static class GameData
     //Load the level data
     public static void LoadLvlData()
     {
-        lvlLocks = new int[2];
+        lvlLocks = new int[NUM_LVLS];
         if (PlayerPrefs.HasKey("LvlData"))
         {
             string lvlData = PlayerPrefs.GetString("LvlData", string.Empty);

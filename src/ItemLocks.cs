@@ -36,9 +36,9 @@ public class ItemLocks : MonoBehaviour
 
     public void UnlockItemLocks()
     {
-        // Unlocks exactly 20 items, then refreshes the unlock counter in the matching select scene
+        // Unlocks every item, then refreshes the unlock counter in the matching select scene
         // before saving.
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < GameData.NUM_ITEMS; i++)
         {
             GameData.SetItemLockValue(i, 2);
         }

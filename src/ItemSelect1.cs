@@ -117,8 +117,8 @@ public class ItemSelect1 : MonoBehaviour
     /// </summary>
     public void OnItemClick(int itemNum)
     {
-        // The upper limit is fixed at 20 rather than taken from GameData.items.Length.
-        if (itemNum >= 20 || itemNum < 0)
+        // The upper limit is GameData.NUM_ITEMS rather than GameData.items.Length.
+        if (itemNum >= GameData.NUM_ITEMS || itemNum < 0)
         {
             Debug.LogError("Item " + itemNum + " Doesn't exist!");
             return;

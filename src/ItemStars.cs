@@ -46,7 +46,7 @@ public class ItemStars : MonoBehaviour
 
     public void StarCalculator(int itemNum, int score)
     {
-        if (itemNum < 10)
+        if (itemNum < GameData.ITEMS_PER_LEVEL)
         {
             // Thresholds are checked from highest down, so each score gets only the best tier:
             // with defaults, 7 gives 2 stars.
@@ -68,7 +68,7 @@ public class ItemStars : MonoBehaviour
             }
         }
         
-        else if (itemNum < 20)
+        else if (itemNum < GameData.NUM_ITEMS)
         {
             if (score >= level2StarReq.star3Min)
             {

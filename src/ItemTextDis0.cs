@@ -56,8 +56,8 @@ public class ItemTextDis0 : MonoBehaviour
     public void UnlockAmountUpdate()
     {
         int individualAmount = 0;
-        // Fixed at ten to match one set, independent of GameData.items.Length.
-        int itemAmount = 10;
+        // One set, independent of GameData.items.Length.
+        int itemAmount = GameData.ITEMS_PER_LEVEL;
         for (int i = 0; i < itemAmount; i++)
         {
             if (GameData.items[i].lockValue == 2)

@@ -55,10 +55,10 @@ public class ItemTextDis1 : MonoBehaviour
     /// </summary>
     public void UnlockAmountUpdate(){
         int amount = 0;
-        for(int i=0; i<10; i++){
+        for(int i=0; i<GameData.ITEMS_PER_LEVEL; i++){
             // The offset of 10 maps loop index 0 to 9 onto items 10 to 19, the same range
             // ItemTextUpdate reads.
-            if(GameData.items[i+10].lockValue == 2){
+            if(GameData.items[i+GameData.ITEMS_PER_LEVEL].lockValue == 2){
                 amount += 1;
             }
         }

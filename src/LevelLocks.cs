@@ -8,7 +8,7 @@ public class LevelLocks : MonoBehaviour
     /// </summary>
     public void ChangeLevelLock(int levelNum, int newLock)
     {
-        if (levelNum < 0 || levelNum >= 2 || newLock < 0 || newLock > 2)
+        if (levelNum < 0 || levelNum >= GameData.NUM_LVLS || newLock < 0 || newLock > 2)
         {
             return;
         }

@@ -9,7 +9,7 @@ using UnityEngine;
 public class StarDisplay : MonoBehaviour
 {
     public List<GameObject> stars;
-    private int maxStars = 3;
+    private int maxStars = GameData.MAX_STARS;
 
     private int displayItem;
 
@@ -34,7 +34,7 @@ public class StarDisplay : MonoBehaviour
             if(SceneManager.GetActiveScene().name == "ItemSelect_0"){
                 displayItem = scrollSnap.displayItem;
             }else if(SceneManager.GetActiveScene().name == "ItemSelect_1"){
-                displayItem = scrollSnap.displayItem + 10;
+                displayItem = scrollSnap.displayItem + GameData.ITEMS_PER_LEVEL;
             }else if(SceneManager.GetActiveScene().name == "Game"){
                 displayItem = GameData.selectedItem;
             }
