@@ -74,7 +74,7 @@ public class BounceDetect : MonoBehaviour
             // Spins the item away from the side the ball hit.
             rb.AddTorque(-(hit.point.x - transform.position.x) * spinStrength, ForceMode2D.Impulse);
 
-            rb.AddForceAtPosition(((Vector2)hit.point - (Vector2)transform.position).normalized * pointForceStrength, hit.point, ForceMode2D.Impulse);
+            rb.AddForceAtPosition((hit.point - (Vector2)transform.position).normalized * pointForceStrength, hit.point, ForceMode2D.Impulse);
 
             ItemController itemController = other.GetComponent<ItemController>();
             itemController.bounceVel = rb.velocity;

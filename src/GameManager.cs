@@ -211,7 +211,7 @@ public class GameManager : MonoBehaviour
         multiObject.Clear();
 
         if (currentObject)
-            Destroy(currentObject.gameObject);
+            Destroy(currentObject);
 
         SpawnItem();
     }

@@ -37,7 +37,7 @@ public class RewardsPanel : MonoBehaviour
     {
         if(timerStart == true)
         {
-            timer = timer + 1f * Time.deltaTime;
+            timer += Time.deltaTime;
         }
         
         if(timer >= timeAmount)

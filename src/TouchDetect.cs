@@ -51,11 +51,11 @@ public class TouchDetect : MonoBehaviour
         item = gameManager.currentObject;
         // Only the tags Item and ItemHolder are handled. For a holder, every child needs a
         // Rigidbody2D.
-        if (item.tag == ("Item"))
+        if (item.tag == "Item")
         {
             item.GetComponent<Rigidbody2D>().simulated = false;
         }
-        else if(item.tag == ("ItemHolder"))
+        else if(item.tag == "ItemHolder")
         {
             for (int i = 0; i < item.transform.childCount; i++)
             {
@@ -100,14 +100,14 @@ public class TouchDetect : MonoBehaviour
                 {
                     RemoveRope();
                 }
-                if (item.tag == ("Item"))
+                if (item.tag == "Item")
                 {
                     if (item.GetComponent<Rigidbody2D>().simulated == false)
                     {
                         item.GetComponent<Rigidbody2D>().simulated = true;
                     }
                 }
-                else if (item.tag == ("ItemHolder"))
+                else if (item.tag == "ItemHolder")
                 {
                     for (int i = 0; i < item.transform.childCount; i++)
                     {
@@ -152,7 +152,7 @@ public class TouchDetect : MonoBehaviour
     public void Reset()
     {
         gameStarted = false;
-        rope.gameObject.SetActive(true);
+        rope.SetActive(true);
     }
 
     private void RemoveRope()
