@@ -1,4 +1,4 @@
-// Issue 5: the daily reward through the host's MainMenu scene, with the time server stand-in in-process.
+// The daily reward through the host's MainMenu scene, with the time server stand-in in-process.
 using System;
 using System.Globalization;
 using System.Net;

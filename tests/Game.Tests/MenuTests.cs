@@ -1,4 +1,4 @@
-// Issue 4: the main menu's language, buttons, settings, credits, music and analytics, through the host's MainMenu scene.
+// The main menu's language, buttons, settings, credits, music and analytics, through the host's MainMenu scene.
 using System;
 using System.IO;
 using System.Linq;

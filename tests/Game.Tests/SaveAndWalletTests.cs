@@ -1,4 +1,4 @@
-// Issue 3: saved progress through a restart, the three wallets and their pop-ups, the reset and
+// Saved progress through a restart, the three wallets and their pop-ups, the reset and
 // the times TimeManager reads back.
 using System;
 using UnityEngine;

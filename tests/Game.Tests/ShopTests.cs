@@ -1,4 +1,4 @@
-// Issue 7: the Shop scene: coin packs bought with gems, gem packs through the store, its texts.
+// The Shop scene: coin packs bought with gems, gem packs through the store, its texts.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Analytics;
