@@ -250,6 +250,7 @@ public class ItemSelect1 : MonoBehaviour
                 }
                 // Saved once after both lock changes so they are written together.
                 GameData.SaveItemData();
+                scrollSnap.UpdateItemDisplay();
 
                 analytics.ItemsPurchased("Picnic", confirmItemNum);
 

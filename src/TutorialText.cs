@@ -18,7 +18,7 @@ public class TutorialText : MonoBehaviour
     }
 
     /// <summary>
-    /// Index 4 only switches to the Korean object and leaves its text as it is. Other indices write
+    /// Index 4 shows the Korean object for the tutorial to fade and keeps its text. Other indices write
     /// instructions[langNumber] into the shared object, so that array needs an entry at every such
     /// index.
     /// </summary>
@@ -39,6 +39,7 @@ public class TutorialText : MonoBehaviour
         {
             tutorial.SetActive(false);
             tutorialKorean.SetActive(true);
+            Tutorial.instance.instructionText = tutorialKorean.GetComponent<TextMeshProUGUI>();
         }
     }
 }

@@ -141,6 +141,10 @@ namespace Game.Tests
                 string screen = game.Run("show");
                 Assert.Contains(shown, screen);
                 Assert.Single(screen.Split('\n'), l => l.StartsWith("Instructions"));
+
+                GameData.showTutorial = false;   // seen: the instructions fade out
+                game.Start(5);
+                Assert.DoesNotContain("Instructions", game.Run("show"));
             }
         }
 

@@ -161,6 +161,7 @@ namespace Game.Tests
                 Assert.StartsWith("200:0,200:0,100:0,000:0", Saved("ItemData"));
                 Assert.Equal("Blendo", Text("itemTitle"));
                 Assert.True(On("SkinsButton"));
+                Assert.Equal(Color.white, ScrollSnap.instance.item[1].GetComponent<ItemDisplay>().skellies[0].color);
 
                 Transform shown = Obj("UnlockedItem").transform;
                 Assert.True(On("UnlockedItem") && On("UnlockBackground"));
