@@ -38,7 +38,7 @@ public class GemCurrency : MonoBehaviour
     /// Spends the amount when the wallet holds enough; otherwise spends nothing, shows the
     /// not-enough-gems pop-up and returns false.
     /// </summary>
-    public bool CheckGems(int amount)
+    public bool TakeGems(int amount)
     {
         if (!CanAfford(amount))
         {

@@ -303,7 +303,7 @@ public class ItemSelect1 : MonoBehaviour
                         coinCurrency.TakeCoins(p.amount);
                         break;
                     case PurchaseRequirement.Gems:
-                        gemCurrency.CheckGems(p.amount);
+                        gemCurrency.TakeGems(p.amount);
                         break;
                     default:
                         Debug.Log("Purchase requirement not recognised");

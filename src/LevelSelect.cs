@@ -157,9 +157,9 @@ public class LevelSelect : MonoBehaviour
         }
         else if (lock_value == 1)
         {
-            // Unlocks the level only when CheckStars returns true. The level stays purchasable
+            // Unlocks the level only when TakeStars returns true. The level stays purchasable
             // otherwise, so the player can try again.
-            if (starCurrency.CheckStars(levelStarCost.Level1StarCost) == true)
+            if (starCurrency.TakeStars(levelStarCost.Level1StarCost) == true)
             {
                 levelLocks.ChangeLevelLock(lvl, 2);
                 analytics.LevelsUnlocked("Picnic");

@@ -120,9 +120,9 @@ public class Shop : MonoBehaviour
 	{
 		AudioManager.instance.PlaySoundRandomPitch(AudioManager.instance.buttonClick);
 
-		// CheckGems is the only gate: coins are added only when it returns true, so any deduction
+		// TakeGems is the only gate: coins are added only when it returns true, so any deduction
 		// and the not-enough handling depend on it.
-		if(gemCurrency.CheckGems(coinPurchasePrices.option0))
+		if(gemCurrency.TakeGems(coinPurchasePrices.option0))
 		{
 			coinCurrency.AddCoins(coinPurchaseAmount.option0, true);
 		}
@@ -131,7 +131,7 @@ public class Shop : MonoBehaviour
 	{
 		AudioManager.instance.PlaySoundRandomPitch(AudioManager.instance.buttonClick);
 
-		if(gemCurrency.CheckGems(coinPurchasePrices.option1))
+		if(gemCurrency.TakeGems(coinPurchasePrices.option1))
 		{
 			coinCurrency.AddCoins(coinPurchaseAmount.option1, true);
 		}
@@ -140,7 +140,7 @@ public class Shop : MonoBehaviour
 	{
 		AudioManager.instance.PlaySoundRandomPitch(AudioManager.instance.buttonClick);
 
-		if(gemCurrency.CheckGems(coinPurchasePrices.option2))
+		if(gemCurrency.TakeGems(coinPurchasePrices.option2))
 		{
 			coinCurrency.AddCoins(coinPurchaseAmount.option2, true);
 		}

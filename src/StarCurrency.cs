@@ -26,7 +26,7 @@ public class StarCurrency : MonoBehaviour
     /// Spends the amount when the wallet holds enough; otherwise spends nothing, shows the
     /// not-enough-stars pop-up and returns false.
     /// </summary>
-    public bool CheckStars(int amount)
+    public bool TakeStars(int amount)
     {
         if (GameData.starWallet < amount)
         {

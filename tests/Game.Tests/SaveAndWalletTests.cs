@@ -133,15 +133,15 @@ namespace Game.Tests
                 StarCurrency stars = UnityEngine.Object.FindObjectOfType<StarCurrency>();
 
                 Assert.False(CoinCurrency.instance.TakeCoins(31));
-                Assert.False(gems.CheckGems(6));
-                Assert.False(stars.CheckStars(4));
+                Assert.False(gems.TakeGems(6));
+                Assert.False(stars.TakeStars(4));
                 Assert.True(popUps.CoinPopUp.activeSelf && popUps.GemPopUp.activeSelf && popUps.StarPopUp.activeSelf);
                 Assert.Equal(new[] { 30, 5, 3 }, new[] { GameData.coinWallet, GameData.gemWallet, GameData.starWallet });
 
                 game.Run("click PopUps.OnTickClick");
                 Assert.True(CoinCurrency.instance.TakeCoins(30));
-                Assert.True(gems.CheckGems(5));
-                Assert.True(stars.CheckStars(3));
+                Assert.True(gems.TakeGems(5));
+                Assert.True(stars.TakeStars(3));
                 Assert.False(popUps.CoinPopUp.activeSelf || popUps.GemPopUp.activeSelf || popUps.StarPopUp.activeSelf);
                 Assert.Contains("CoinText: 0\nGemText: 0\nStarText: 0", game.Run("show"));
                 PlayerPrefs.Reload();
