@@ -36,7 +36,7 @@ public class SceneController : MonoBehaviour
 		else
 		{
             // Any other scene falls back to GameData.prevScene, so that value must hold a loadable
-            // scene name.
+            // scene's build index.
             SceneManager.LoadScene(GameData.prevScene);
 		}
 

@@ -18,9 +18,9 @@ public class TutorialText : MonoBehaviour
     }
 
     /// <summary>
-    /// Index 4 shows the Korean object for the tutorial to fade and keeps its text. Other indices write
-    /// instructions[langNumber] into the shared object, so that array needs an entry at every such
-    /// index.
+    /// Index 4 shows the Korean object for the tutorial to fade and keeps its text. Other indices
+    /// write instructions[langNumber] into the shared object, so that array needs an entry at every
+    /// such index.
     /// </summary>
     void UpdateText()
     {
